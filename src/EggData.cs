@@ -1,0 +1,35 @@
+using UnityEngine;
+
+/// <summary>
+/// type picks the randomization case in Egg; a value other than 0, 1 or 2 leaves weight, dirt and
+/// soundness at their defaults.
+/// </summary>
+[CreateAssetMenu(menuName = "Colections/EggData", fileName = "EggData")]
+public class EggData : ColectionData
+{
+    /// <summary>
+    /// Multiplied by the incubator's SpeedMultiple to get the hatch time in seconds.
+    /// </summary>
+    public int SecForHatching;
+    public string ChikenType;
+    public string engChikenType;
+
+    public int type;
+
+    public GameObject Chiken;
+
+    public override string InitializeInfo(LangModel.Lang lang)
+    {
+        string text;
+        if (lang == LangModel.Lang.RU)
+        {
+            text = Name + "\n" + ChikenType;
+        }
+        else
+        {
+            text = engName + "\n" + engChikenType;
+        }
+
+        return text;
+    } 
+}
