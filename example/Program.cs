@@ -121,7 +121,7 @@ public static class Program
                 shown += $" \"{text.text.Replace("\n", " | ")}\"";
             if (g.GetComponent<Image>() is Image image && image.color.a > 0)
                 shown += $" [{(image.sprite ? image.sprite.name : "-")} {image.color}]";
-            if (g.GetComponent<RawImage>() is RawImage raw && raw.texture)
+            if (g.GetComponent<RawImage>() is RawImage raw && raw.texture && raw.color.a > 0)
                 shown += $" [{raw.texture.width}x{raw.texture.height} picture]";
             if (g.GetComponent<Slider>() is Slider slider)
                 shown += $" [{slider.value:0.##} of {slider.maxValue:0.##}]";

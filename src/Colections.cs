@@ -9,7 +9,7 @@ public class Colections : MonoBehaviour
     public int Type;
     public int Lvl;
 
-    private void Start()
+    protected void Start()
     {
         Type = data.TypeObj;
         Lvl = data.Lvl;

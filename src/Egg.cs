@@ -12,6 +12,7 @@ public class Egg : Colections
 
     private void Start()
     {
+        base.Start();
         EggData = data as EggData;
     }
 

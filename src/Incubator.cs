@@ -25,7 +25,9 @@ public class Incubator : Buildings
         IncubatorData = buildingData as IncubatorData;
         slider = GetComponentInChildren<Slider>();
         textTime = GetComponentInChildren<TMP_Text>();
-        slider.gameObject.SetActive(false);
+        // A loaded incubator may be hatching already: its progress stays shown.
+        slider.maxValue = duration;
+        slider.gameObject.SetActive(isHatching);
         Type = IncubatorData.Type;
         Lvl = IncubatorData.Lvl;
 

@@ -86,6 +86,9 @@ public class Kletka : Buildings
         lifeChiken = new GameObject[KletkaData.maxChikenCount];
         emotions = new Emotions[KletkaData.maxChikenCount];
         FoodWaterText = GetComponentInChildren<TMP_Text>();
+        // A new coop starts full; a loaded one gets its saved values after this.
+        CurFoodVol = KletkaData.maxFoodVolume;
+        CurWaterVol = KletkaData.maxWaterVolume;
     }
 
     private void OnDestroy()
@@ -103,8 +106,6 @@ public class Kletka : Buildings
         Lvl = KletkaData.Lvl;
         // Eggs is sized here, in Start, while the other slot arrays are sized in Awake.
         Eggs = new GameObject[KletkaData.maxChikenCount];
-        CurFoodVol = KletkaData.maxFoodVolume;
-        CurWaterVol = KletkaData.maxWaterVolume;
         Localize();
     }
 
@@ -250,7 +251,7 @@ public class Kletka : Buildings
                         CurFoodVol = KletkaData.maxFoodVolume;
                     // The bonus is replaced, not added, so the last food given decides the bonus.
                     FoodBonus = FoodData.ChanceBonus;
-                    FoodWaterText.text = $"Food {CurFoodVol}/{KletkaData.maxFoodVolume}\nWater {CurWaterVol}/{KletkaData.maxWaterVolume}";
+                    Localize();
                     isFood.SetActive(true);
                     return true;
                 }
@@ -327,6 +328,7 @@ public class Kletka : Buildings
                 {
                     Destroy(lifeChiken[chikenID]);
                     chikenDatas[chikenID] = null;
+                    yield break;
                 }
             }
 
@@ -352,6 +354,7 @@ public class Kletka : Buildings
                 {
                     Destroy(lifeChiken[chikenID]);
                     chikenDatas[chikenID] = null;
+                    yield break;
                 }
             }
             animator.SetBool("isDrink", false);

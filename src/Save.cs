@@ -55,11 +55,7 @@ public class Save : MonoBehaviour
             File.Delete(Application.persistentDataPath + FileNames[index + 3]);
             File.Delete(Application.persistentDataPath + FileNames[index + 6]);
 
-            for (int i = 0; i < Image.Length; i++)
-            {
-                // Every slot preview is hidden, not only the deleted one.
-                Image[i].color = new Color(0, 0, 0, 0);
-            }
+            Image[index].color = new Color(0, 0, 0, 0); // Скрытие превью удалённого сейва
         }
     }
 

@@ -53,7 +53,7 @@ public class Settings : MonoBehaviour
     public void SetVolume(float volume)
     {
         // Slider values from 0 to 1 map to -35 to +5 dB. For example, 0.5 gives 20 - 35 = -15. The
-        // scaled value is what gets saved.
+        // slider's own value is what gets saved.
         volume *= 40;
         audioMixer.SetFloat("Master", volume-35);
         currentVolume = volume;
@@ -81,7 +81,7 @@ public class Settings : MonoBehaviour
         {
             ResolutionPreference = resolutionDropdown.value,
             FullscreenPreference = Convert.ToInt32(Screen.fullScreen),
-            VolumePreference = currentVolume,
+            VolumePreference = volumeSlider.value,
             isRus = isRussian,
         };
 
@@ -92,6 +92,7 @@ public class Settings : MonoBehaviour
     public void Change()
     {
         LangModel.ChangeLanguage();
+        SaveSettings();
     }
 
     public void LoadSettings(int currentResolutionIndex)
@@ -99,13 +100,14 @@ public class Settings : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/SettingsDTO.json"))
         {
             DTO.SettingDTO dto = JsonConvert.DeserializeObject<DTO.SettingDTO>(File.ReadAllText(Application.persistentDataPath + "/SettingsDTO.json"));
-            resolutionDropdown.value = dto.ResolutionPreference;
-            // Setting the slider can trigger SetVolume, which writes the file again. The restored
-            // language does not raise LanguageChanged.
-            volumeSlider.value = dto.VolumePreference;
+            // Language and screen mode are restored first: setting the dropdown and the slider can
+            // trigger SetResolution and SetVolume, which write the file again.
             Screen.fullScreen = Convert.ToBoolean(dto.FullscreenPreference);
             if (dto.isRus) LangModel.Language = LangModel.Lang.RU;
             else LangModel.Language = LangModel.Lang.EN;
+            LangModel.LanguageChanged?.Invoke();
+            resolutionDropdown.value = dto.ResolutionPreference;
+            volumeSlider.value = dto.VolumePreference;
         }
         else
         {

@@ -99,16 +99,15 @@ public class Wether : MonoBehaviour
         while (isRain)
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(0, maxWaitSec + 1)); // Задержка между вспышками молний
-            // The integer Range excludes Lightnings.Length-1, so the last element is never chosen;
-            // a single element gives only index 0.
-            int x = UnityEngine.Random.Range(0, Lightnings.Length - 1);
+            // The integer Range excludes its max, so Length picks from the whole array.
+            int x = UnityEngine.Random.Range(0, Lightnings.Length);
             Debug.Log(x);
             Lightnings[x].SetActive(true);
             lightning?.Invoke();
             yield return new WaitForSeconds(0.2f);
             Lightnings[x].SetActive(false); // Вспышка молнии
 
-            x = UnityEngine.Random.Range(0, Lightnings.Length - 1);
+            x = UnityEngine.Random.Range(0, Lightnings.Length);
             Debug.Log(x);
             Lightnings[x].SetActive(true);
             yield return new WaitForSeconds(0.2f);
