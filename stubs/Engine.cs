@@ -71,6 +71,7 @@ namespace UnityEngine
             pendingScene = null;
             quit = false;
             Time.timeScale = 1;
+            Time.timeAsDouble = 0;
         }
 
         static void Load()
@@ -234,7 +235,7 @@ namespace UnityEngine
         {
             for (var t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsInitOnly
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly
                         && !typeof(Delegate).IsAssignableFrom(f.FieldType))
                         f.SetValue(to, Map(f.GetValue(from), map));
         }

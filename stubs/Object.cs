@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        public virtual string name { get; set; }
         internal bool destroyed;
 
         // A destroyed object compares equal to null, as in Unity.
@@ -85,7 +85,6 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
-            c.name = name;
             components.Add(c);
             return c;
         }
@@ -130,6 +129,11 @@ namespace UnityEngine
     public class Component : Object
     {
         internal GameObject go;
+        public override string name
+        {
+            get => go.name;
+            set => go.name = value;
+        }
         public GameObject gameObject => go;
         public Transform transform => go.transform;
         public T GetComponent<T>() => go.GetComponent<T>();
