@@ -13,6 +13,7 @@ using UnityEngine.UI;
 public static class Program
 {
     public const float Step = 0.02f;
+    static readonly KeyCode[] None = new KeyCode[0];
     const string Help = "commands: wait S | key K | hold K[+K...] S | look DX DY | click | press NAME | set NAME VALUE | scene";
 
     public static void Main()
@@ -36,7 +37,7 @@ public static class Program
             switch (w[0])
             {
                 case "wait":
-                    Run(Number(w[1]), new KeyCode[0]);
+                    Run(Number(w[1]), None);
                     break;
                 case "key":
                     Run(Step, new[] { Key(w[1]) });
@@ -45,12 +46,10 @@ public static class Program
                     Run(Number(w[2]), w[1].Split('+').Select(Key).ToArray());
                     break;
                 case "look":
-                    Input.Set(new KeyCode[0], new KeyCode[0], false, Number(w[1]), Number(w[2]));
-                    Run(Step, new KeyCode[0]);
+                    Run(Step, None, false, Number(w[1]), Number(w[2]));
                     break;
                 case "click":
-                    Input.Set(new KeyCode[0], new KeyCode[0], true, 0, 0);
-                    Run(Step, new KeyCode[0]);
+                    Run(Step, None, true);
                     break;
                 case "press":
                 case "set":
@@ -61,7 +60,7 @@ public static class Program
                         target.GetComponent<Button>()?.onClick.Invoke();
                     else
                         Set(target, w[2]);
-                    Run(Step, new KeyCode[0]);
+                    Run(Step, None);
                     break;
                 case "scene":
                     Print();
@@ -81,18 +80,19 @@ public static class Program
         }
     }
 
-    // Runs frames for the given seconds; the keys go down on the first frame and stay held.
-    static void Run(float seconds, KeyCode[] keys)
+    // Runs frames for the given seconds: the keys go down on the first frame and stay held; the
+    // click and the mouse move come on the first frame only.
+    static void Run(float seconds, KeyCode[] keys, bool click = false, float dx = 0, float dy = 0)
     {
-        for (int i = 0; i == 0 || (i + 0.5f) * Step < seconds; i++)
+        for (int i = 0; (i == 0 || (i + 0.5f) * Step < seconds) && !Engine.quit; i++)
         {
-            if (i > 0 || keys.Length > 0)
-                Input.Set(keys, i == 0 ? keys : new KeyCode[0], false, 0, 0);
+            if (i == 0)
+                Input.Set(keys, keys, click, dx, dy);
+            else
+                Input.Set(keys, None, false, 0, 0);
             Engine.Frame(Step);
-            Input.Set(new KeyCode[0], new KeyCode[0], false, 0, 0);
-            if (Engine.quit)
-                return;
         }
+        Input.Set(None, None, false, 0, 0);
     }
 
     static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);

@@ -20,7 +20,7 @@ namespace UnityEngine
         internal static string pendingScene;
         internal static bool loading;
         public static bool quit;
-        public static long frameCount;
+        static long frameCount;
 
         public static void AddScene(string name, Action build) => scenes[name] = build;
 
@@ -140,25 +140,15 @@ namespace UnityEngine
                     Disable(t.gameObject);
         }
 
+        // The scripts destroy game objects only.
         static void Flush()
         {
             while (pendingDestroy.Count > 0)
             {
                 var o = pendingDestroy[0];
                 pendingDestroy.RemoveAt(0);
-                if (o.destroyed)
-                    continue;
                 if (o is GameObject g)
                     Kill(g);
-                else if (o is Component c)
-                {
-                    if (c is Behaviour b && b.live)
-                        Send(b, "OnDisable");
-                    if (c is Behaviour d && d.awoken)
-                        Send(d, "OnDestroy");
-                    c.destroyed = true;
-                    c.gameObject.components.Remove(c);
-                }
                 else
                     o.destroyed = true;
             }
@@ -183,7 +173,6 @@ namespace UnityEngine
                 foreach (var c in x.components)
                     c.destroyed = true;
             }
-            coroutines.RemoveAll(c => c.owner.destroyed);
         }
 
         // Instantiate: copies the hierarchy, its components and their serialized fields; references
@@ -340,12 +329,11 @@ namespace UnityEngine
         internal static double timeAsDouble;
         public static float deltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)timeAsDouble;
     }
 
     public enum KeyCode
     {
-        None, Space, Escape, Return, Tab, LeftShift, LeftControl,
+        None, Space, Escape, Return, Tab, LeftShift,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
     }

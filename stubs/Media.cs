@@ -71,7 +71,6 @@ namespace UnityEngine
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetBool(string name, bool value) => parameters[name] = value;
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && (bool)v;
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) ? (int)v : 0;
     }
 

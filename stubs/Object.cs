@@ -23,7 +23,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public override bool Equals(object o) => this == o as Object;
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name;
 
         public static T Instantiate<T>(T original) where T : Object => Engine.Clone(original, null, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
@@ -153,8 +152,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
         internal Transform Root => parentTransform == null ? this : parentTransform.Root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -221,7 +218,6 @@ namespace UnityEngine
                 }
             }
         }
-        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

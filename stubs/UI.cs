@@ -69,15 +69,6 @@ namespace UnityEngine.UI
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
-        public float minValue
-        {
-            get => m_MinValue;
-            set
-            {
-                m_MinValue = value;
-                Set(m_Value);
-            }
-        }
         public float maxValue
         {
             get => m_MaxValue;

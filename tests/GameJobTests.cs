@@ -195,10 +195,8 @@ public class GameJobTests : GameTest
     public void AnEggHatchesIntoItsHenInTheIncubator()
     {
         Open("Game");
-        Scenes.Data.Hens[1].EggChance = 100;
         Scenes.Data.Hens[1].eggData.SecForHatching = 20;
-        HenInCoop("BuyGoldenHen");
-        Assert.True(Until(() => Find<Egg>() != null, 35));
+        EggLaid(1);
         Do("click", "hold D 1.2", "click", "click");
         var incubator = Find<Incubator>();
         Assert.Equal((true, 20f), (incubator.isHatching, Find<Slider>("Progress").maxValue));
@@ -219,9 +217,7 @@ public class GameJobTests : GameTest
     public void WalkingIntoTheSellingPointSellsEveryEggWithTwoTipsAtTheFirstVisit()
     {
         Open("Game");
-        Scenes.Data.Hens[0].EggChance = 100;
-        HenInCoop();
-        Assert.True(Until(() => Find<Egg>() != null, 35));
+        EggLaid();
         Do("click");
         int price = ((Egg)Inventory.Colections[0]).EggCost;
         Do("hold S 1");
@@ -237,9 +233,7 @@ public class GameJobTests : GameTest
     public void ASlotSavesAndLoadsTheGameIsDeletedAndAnEmptySlotStartsANewGame()
     {
         Open("Game");
-        Scenes.Data.Hens[0].EggChance = 100;
-        HenInCoop();
-        Assert.True(Until(() => Find<Egg>() != null, 35));
+        EggLaid();
         Do("click", "hold S 0.4");
         var egg = (Egg)Inventory.Colections[0];
         Coop.CurFoodVol = 7;

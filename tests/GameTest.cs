@@ -87,4 +87,12 @@ public abstract class GameTest : IDisposable
     // A hen bought in the shop and put into the coop ahead: the first click opens its panel.
     protected static void HenInCoop(string buy = "BuyHen")
         => Do("press OpenShop", "press " + buy, "press CloseShop", "click", "click");
+
+    // That hen, sure to lay, has laid an egg ahead of the player.
+    protected static void EggLaid(int kind = 0)
+    {
+        Scenes.Data.Hens[kind].EggChance = 100;
+        HenInCoop(kind == 0 ? "BuyHen" : "BuyGoldenHen");
+        Assert.True(Until(() => Find<Egg>() != null, 35));
+    }
 }
