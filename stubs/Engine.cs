@@ -406,7 +406,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "unity3d", "Game");
+        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "unity3d", "Game");
         // Outside the checkout; a test may point it elsewhere.
         public static string persistentDataPath
         {
