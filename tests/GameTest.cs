@@ -92,7 +92,7 @@ public abstract class GameTest : IDisposable
     protected static void EggLaid(int kind = 0)
     {
         Scenes.Data.Hens[kind].EggChance = 100;
-        HenInCoop(kind == 0 ? "BuyHen" : "BuyGoldenHen");
+        HenInCoop("Buy" + Scenes.Data.Hens[kind].name);
         Assert.True(Until(() => Find<Egg>() != null, 35));
     }
 }
