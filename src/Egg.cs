@@ -24,8 +24,8 @@ public class Egg : Colections
         switch (EggData.type)
         {
             case 0:
-                Weight = UnityEngine.Random.Range(1, 2);
-                if (UnityEngine.Random.Range(1, 2) == 1)
+                egg.Weight = UnityEngine.Random.Range(1, 3);
+                if (UnityEngine.Random.Range(1, 3) == 1)
                     egg.isDirty = true;
                 else
                     egg.isDirty = false;
@@ -36,7 +36,7 @@ public class Egg : Colections
                 break;
             case 1:
                 // The upper bound is exclusive, so weight is 2 or 3 here and 3 or 4 in case 2.
-                Weight = UnityEngine.Random.Range(2, 4);
+                egg.Weight = UnityEngine.Random.Range(2, 4);
                 if (UnityEngine.Random.Range(1, 4) == 1)
                     egg.isDirty = true;
                 else
@@ -48,7 +48,7 @@ public class Egg : Colections
                     egg.isIntegrity = true;
                 break;
             case 2:
-                Weight = UnityEngine.Random.Range(3, 5);
+                egg.Weight = UnityEngine.Random.Range(3, 5);
                 egg.isDirty = false;
                 egg.isIntegrity = true;
                 break;

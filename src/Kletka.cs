@@ -209,6 +209,7 @@ public class Kletka : Buildings
             InventoryWater = 0;
         }
 
+        isWater.SetActive(CurWaterVol > 0);
         Localize();
 
         return InventoryWater;
@@ -357,7 +358,6 @@ public class Kletka : Buildings
                     yield break;
                 }
             }
-            animator.SetBool("isDrink", false);
 
             // The coop intro dialog appears during the first life cycle, not when the coop is
             // built.
@@ -376,7 +376,7 @@ public class Kletka : Buildings
             Localize();
             
             yield return new WaitForSeconds(20f);
-            
+            animator.SetBool("isDrink", false);
             
             emotions[chikenID].Angry.Play();
             animator.SetBool("isSrat", true);

@@ -29,6 +29,8 @@ public class Save : MonoBehaviour
         Inventory = GetComponent<Inventory>();
         // The game starts paused until something sets the time scale again.
         Time.timeScale = 0;
+        // The event is static, so the handler added by an earlier load of the scene is removed first.
+        LangModel.LanguageChanged -= Lang;
         LangModel.LanguageChanged += Lang; // Локализация
         StartCoroutine(AutoSave());
     }
@@ -72,11 +74,13 @@ public class Save : MonoBehaviour
         screenshot.Apply();
 
         Saving.SaveGame(FileNames[index], FileNames[index + 3], screenshot, FileNames[index + 6]); // Сохранение сейва
+        Destroy(screenshot);
         Debug.Log("Сохранено!");
         Index = index;
-        SaveMen.SetActive(true);
-        // After saving, the slot is reloaded to refresh its preview.
+        // After saving, the slot is reloaded to refresh its preview; the reload hides the menu
+        // first, so the menu is shown after it starts.
         StartCoroutine(LoadCor(index));
+        SaveMen.SetActive(true);
     }
 
     public IEnumerator AutoSave() // Автосохранение
@@ -149,6 +153,7 @@ public class Save : MonoBehaviour
             screenshot.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             screenshot.Apply();
             Saving.SaveGame(FileNames[index], FileNames[index + 3], screenshot, FileNames[index + 6]);
+            Destroy(screenshot);
             Debug.Log("Сохранено!");
             Index = index;
         }
@@ -159,6 +164,7 @@ public class Save : MonoBehaviour
             Inventory.Colections = Saving.LoadInventory(Inventory.Colections, gameObjArray.Objects, 
                 gameObjArray.AllColDate, FileNames[index]);
             Inventory.Refresh();
+            Destroy(Image[index].texture); // Прежнее превью заменяется новым
             Image[index].texture = Saving.LoadGame(gameObjArray.Objects, gameObjArray.AllColDate, FileNames[index + 3], Texts[index]);
             Image[index].color = Color.white;
             Debug.Log("Загружено!");

@@ -20,6 +20,7 @@ public class Wether : MonoBehaviour
     public int maxWaitSec;
 
     public bool isRain;
+    bool isLightning; // Цикл молний уже идёт
 
     public Material skyboxClear;
     public Material skyboxDurty;
@@ -51,8 +52,9 @@ public class Wether : MonoBehaviour
             {
                 isRain = true;
                 // The lightning loop runs while isRain is true and ends after its current cycle
-                // once rain stops.
-                StartCoroutine(Lightning());
+                // once rain stops; a loop still in its cycle when rain starts again goes on alone.
+                if (!isLightning)
+                    StartCoroutine(Lightning());
                 WetherRain?.Invoke(); // Вызов дождя
                 Rain.Play(); // Активация дождя
                 RainSound.Play();
@@ -96,6 +98,7 @@ public class Wether : MonoBehaviour
 
     private IEnumerator Lightning()
     {
+        isLightning = true;
         while (isRain)
         {
             yield return new WaitForSeconds(UnityEngine.Random.Range(0, maxWaitSec + 1)); // Задержка между вспышками молний
@@ -113,5 +116,6 @@ public class Wether : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
             Lightnings[x].SetActive(false); // Вспышка молнии
         }
+        isLightning = false;
     }
 }

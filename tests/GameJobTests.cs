@@ -239,6 +239,7 @@ public class GameJobTests : GameTest
         Coop.CurFoodVol = 7;
         Do("key Escape", "press Save1", "wait 0.1");
         Assert.True(new[] { "/Inventory1.json", "/Game1.json", "/Screenshot1.png" }.All(f => File.Exists(Data + f)));
+        var preview = Find<Save>().Image[0].texture;
 
         Money.money = 5;
         Player.position = new Vector3(0, 1, 0);
@@ -252,6 +253,7 @@ public class GameJobTests : GameTest
         var save = Find<Save>();
         Assert.NotEqual("", save.Texts[0].text);
         Assert.Equal((1280, Color.white), (save.Image[0].texture.width, save.Image[0].color));
+        Assert.True(preview == null);
 
         Do("press Saves", "press Save2", "wait 0.1", "press Saves", "press Delete2");
         Assert.False(File.Exists(Data + "/Game2.json") || File.Exists(Data + "/Screenshot2.png"));

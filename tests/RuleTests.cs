@@ -21,10 +21,16 @@ public class RuleTests : GameTest
         Assert.Equal((0, 90), (egg.InitializeCost(), egg.EggCost));
 
         egg.EggData.type = 2;
-        egg.RandomizeData(egg);
-        Assert.Equal((false, true), (egg.isDirty, egg.isIntegrity));
-        Assert.Equal(egg.Weight * 60, egg.EggCost);
-        Assert.InRange(egg.Weight, 3, 4);
+        var other = Engine.Prefab("Egg").AddComponent<Egg>();
+        other.EggData = egg.EggData;
+        egg.RandomizeData(other);
+        Assert.Equal((false, true), (other.isDirty, other.isIntegrity));
+        Assert.Equal(other.Weight * 60, other.EggCost);
+        Assert.InRange(other.Weight, 3, 4);
+
+        egg.EggData.type = 0;
+        var drawn = Enumerable.Range(0, 100).Select(_ => egg.RandomizeData(egg)).Select(e => (e.Weight, e.isDirty)).ToList();
+        Assert.Equal(4, drawn.Distinct().Count());
     }
 
     [Fact]
