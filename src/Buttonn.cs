@@ -53,9 +53,8 @@ public class Buttonn : MonoBehaviour
         for (int i = 0; i < colections.Length; i++)
         {
             // A broken egg keeps EggCost at 0, so it is removed for no money.
-            if (colections[i] is Egg)
+            if (colections[i] is Egg egg)
             {
-                Egg egg = (Egg)colections[i];
                 Money.money += egg.EggCost;
                 Inventory.DeleteID(i);
             }

@@ -72,9 +72,8 @@ public class Interactable : MonoBehaviour
                 // click just opens it.
                 if(Panel.activeSelf)
                 {
-                    if(buildings is Kletka)
+                    if(buildings is Kletka kletka) // Работа с клетками
                     {
-                        Kletka kletka = (Kletka)buildings; // Работа с клетками
                         // AddWater gets the carried volume and its result becomes the new carried
                         // volume.
                         Inventory.WaterCurVol = kletka.AddWater(Inventory.WaterCurVol); // Заправка клетки водой
