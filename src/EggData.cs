@@ -20,16 +20,13 @@ public class EggData : ColectionData
 
     public override string InitializeInfo(LangModel.Lang lang)
     {
-        string text;
         if (lang == LangModel.Lang.RU)
         {
-            text = Name + "\n" + ChikenType;
+            return Name + "\n" + ChikenType;
         }
         else
         {
-            text = engName + "\n" + engChikenType;
+            return engName + "\n" + engChikenType;
         }
-
-        return text;
     } 
 }

@@ -134,7 +134,6 @@ public class Interactable : MonoBehaviour
             {
                 buildings = hit.collider.gameObject.GetComponent<Buildings>(); // Получение данных о улучшении
                 UpgradeTransform = hit.collider.gameObject.transform;
-                Object = hit.collider.gameObject;
                 return Object = hit.collider.gameObject;
             }
             else if (isInfo == 2 && hit.collider.gameObject.GetComponent<Colections>() != null && hit.collider.gameObject.GetComponent<Colections>().enabled)

@@ -186,7 +186,7 @@ public class Kletka : Buildings
             Egg egg1 = Eggs[ID].AddComponent<Egg>();
             egg1.data = chikenDatas[ID].eggData;
             egg1.EggData = chikenDatas[ID].eggData;
-            egg1 = egg1.RandomizeData(egg1);
+            egg1.RandomizeData(egg1);
             emotions[ID].Kudah.Play();
         }
         
@@ -301,7 +301,6 @@ public class Kletka : Buildings
     /// </summary>
     IEnumerator ChikenLife(int chikenID)
     {
-        Colections chiken = lifeChiken[chikenID].GetComponent<Colections>();
         int ChikenHP = chikenDatas[chikenID].MaxHP;
         while (lifeChiken[chikenID] != null)
         {
@@ -397,7 +396,7 @@ public class Kletka : Buildings
                 emotions[chikenID].Kudah.Play();
                 // EggData must be set before this call; Egg.Start has not run yet on a component
                 // added this frame.
-                egg1 = egg1.RandomizeData(egg1);
+                egg1.RandomizeData(egg1);
             }
         }
         

@@ -99,10 +99,7 @@ public class Save : MonoBehaviour
         if (File.Exists(Application.persistentDataPath + "/SettingsDTO.json"))
         {
             SettingDTO settingDTO = JsonConvert.DeserializeObject<SettingDTO>(File.ReadAllText(Application.persistentDataPath + "/SettingsDTO.json"));
-            bool rus = false;
-            if (LangModel.Language == LangModel.Lang.RU)
-                rus = true;
-            settingDTO.isRus = rus;
+            settingDTO.isRus = LangModel.Language == LangModel.Lang.RU;
             File.WriteAllText(Application.persistentDataPath + "/SettingsDTO.json", JsonConvert.SerializeObject(settingDTO));
         }
     }

@@ -77,10 +77,9 @@ public class Saving : ScriptableObject
                     Colections[i] = egg;
                     continue;
                 }
-                DTO.ColectionsDTO dTO = gameData.inventory[i];
-                if (dTO is DTO.ColectionsDTO cdto)
+                if (gameData.inventory[i] is DTO.ColectionsDTO cdto)
                 {
-                    var obj = Instantiate(AllObject[dTO.Type * 3 + dTO.Lvl], new Vector3(0, -20, 0), Quaternion.identity);
+                    var obj = Instantiate(AllObject[cdto.Type * 3 + cdto.Lvl], new Vector3(0, -20, 0), Quaternion.identity);
                     var col = obj.AddComponent<Colections>();
                     col.data = AllColDatas[cdto.Type * 3 + cdto.Lvl];
                     Colections[i] = col;

@@ -74,15 +74,12 @@ public class Settings : MonoBehaviour
 
     public void SaveSettings()
     {
-        bool isRussian = false;
-        if (LangModel.Language == LangModel.Lang.RU) isRussian = true; 
-        
         DTO.SettingDTO dto = new DTO.SettingDTO
         {
             ResolutionPreference = resolutionDropdown.value,
             FullscreenPreference = Convert.ToInt32(Screen.fullScreen),
             VolumePreference = volumeSlider.value,
-            isRus = isRussian,
+            isRus = LangModel.Language == LangModel.Lang.RU,
         };
 
         var json = JsonConvert.SerializeObject(dto);
