@@ -57,7 +57,7 @@ public class Save : MonoBehaviour
             File.Delete(Application.persistentDataPath + FileNames[index + 3]);
             File.Delete(Application.persistentDataPath + FileNames[index + 6]);
 
-            Image[index].color = new Color(0, 0, 0, 0); // Скрытие превью удалённого сейва
+            Image[index].color = Color.clear; // Скрытие превью удалённого сейва
         }
     }
 

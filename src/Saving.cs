@@ -21,7 +21,7 @@ public class Saving : ScriptableObject
     public static void SaveInventory(Colections[] Colections, string file)
     {
         var gameData = new DTO.InventoryDTO();
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < gameData.inventory.Length; i++)
         {
             if (Colections[i] != null)
             {

@@ -103,6 +103,7 @@ namespace UnityEngine
             this.a = a;
         }
         public static Color white => new Color(1, 1, 1, 1);
+        public static Color clear => new Color(0, 0, 0, 0);
         public override string ToString()
             => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
     }
