@@ -63,9 +63,9 @@ public class Interactable : MonoBehaviour
 
         if (Input.GetMouseButtonDown(0)) // Проверка помещения в инветарь / покупки / взаимодействия с улучшением
         {
-            // isActivePanel(1) casts a fresh ray and overwrites buildings, UpgradeTransform and
+            // GetHitObject(1) casts a fresh ray and overwrites buildings, UpgradeTransform and
             // Object when it hits a building.
-            if (isActivePanel(1) != null) // Взаимодействие с улучшением
+            if (GetHitObject(1) != null) // Взаимодействие с улучшением
             {
                 Localize();
                 // Water and collecting apply only when the panel was already open, so the first
@@ -94,12 +94,12 @@ public class Interactable : MonoBehaviour
                     UpgradeButton.gameObject.SetActive(false);
                 Panel.SetActive(true);
             }
-            else if (isActivePanel(2) != null && Inventory.AddData(Object.GetComponent<Colections>()))
+            else if (GetHitObject(2) != null && Inventory.AddData(Object.GetComponent<Colections>()))
             {
                 // The item stays in the scene but is moved out of view under the ground.
                 Object.transform.position = new Vector3(0, -20, 0); // Сбор предмета в инветарь
             }
-            else if (isActivePanel(3) != null) 
+            else if (GetHitObject(3) != null) 
             {
                 Inventory.WaterCurVol = Inventory.WaterMaxVol; // Зачерпывание воды
             }
@@ -125,22 +125,22 @@ public class Interactable : MonoBehaviour
     /// Mode 1 is buildings, 2 is enabled Colections, 3 is objects tagged "Water"; it returns the
     /// hit object or null.
     /// </summary>
-    GameObject isActivePanel(int isInfo)
+    GameObject GetHitObject(int mode)
     {
         Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition); 
         if (Physics.Raycast(ray, out RaycastHit hit))
         {
-            if (isInfo == 1 && hit.collider.gameObject.GetComponent<Buildings>() != null)
+            if (mode == 1 && hit.collider.gameObject.GetComponent<Buildings>() != null)
             {
                 buildings = hit.collider.gameObject.GetComponent<Buildings>(); // Получение данных о улучшении
                 UpgradeTransform = hit.collider.gameObject.transform;
                 return Object = hit.collider.gameObject;
             }
-            else if (isInfo == 2 && hit.collider.gameObject.GetComponent<Colections>() != null && hit.collider.gameObject.GetComponent<Colections>().enabled)
+            else if (mode == 2 && hit.collider.gameObject.GetComponent<Colections>() != null && hit.collider.gameObject.GetComponent<Colections>().enabled)
             {
                 return Object = hit.collider.gameObject;
             }
-            else if (isInfo == 3 && hit.collider.gameObject.tag == "Water")
+            else if (mode == 3 && hit.collider.gameObject.tag == "Water")
             {
                 return Object = hit.collider.gameObject;
             }

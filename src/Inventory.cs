@@ -14,7 +14,7 @@ public class Inventory : MonoBehaviour
     TMPro.TMP_Text text;
     [SerializeField]
     Button button, button1;
-    bool but;
+    bool isOpen;
     public int ChoosingID;
 
     /// <summary>
@@ -96,16 +96,16 @@ public class Inventory : MonoBehaviour
     {
         if (ID == 10) // Кнопка открытия инвентаря
         {
-            // but tracks the open state; one key alternates between the open and close buttons.
-            if (!but) // Открытие инветаря
+            // One key alternates between the open and close buttons.
+            if (!isOpen) // Открытие инветаря
             {
                 button.onClick.Invoke();
-                but = true;
+                isOpen = true;
             }
             else // Закрытие инвентаря
             {
                 button1.onClick.Invoke(); 
-                but = false;
+                isOpen = false;
             }
         }
         else
