@@ -87,10 +87,9 @@ namespace UnityEngine
             components.Add(c);
             return c;
         }
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-        public Component AddComponent(Type type)
+        public T AddComponent<T>() where T : Component
         {
-            var c = AddRaw(type);
+            var c = (T)AddRaw(typeof(T));
             if (InScene && !Engine.loading && activeInHierarchy)
                 Engine.WakeOne(c);
             return c;

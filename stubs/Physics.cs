@@ -100,14 +100,12 @@ namespace UnityEngine
     {
         public Collider collider;
         public float distance;
-        public Vector3 point;
-        public Transform transform => collider.transform;
     }
 
     public static class Physics
     {
         // The nearest collider the ray enters; one the ray starts inside is skipped.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             hitInfo = default;
             foreach (var c in Collider.All)
@@ -115,8 +113,8 @@ namespace UnityEngine
                 if (c.Contains(ray.origin))
                     continue;
                 float d = c.Enter(ray);
-                if (d >= 0 && d <= maxDistance && (hitInfo.collider == null || d < hitInfo.distance))
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = ray.origin + ray.direction * d };
+                if (d >= 0 && (hitInfo.collider == null || d < hitInfo.distance))
+                    hitInfo = new RaycastHit { collider = c, distance = d };
             }
             return hitInfo.collider != null;
         }

@@ -63,12 +63,12 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 
-    // The value stays between minValue and maxValue; onValueChanged fires on every change.
+    // The value stays between 0 and maxValue; onValueChanged fires on every change.
     public class Slider : Selectable
     {
         public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
-        [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
+        [SerializeField] float m_MaxValue = 1, m_Value;
         public float maxValue
         {
             get => m_MaxValue;
@@ -85,7 +85,7 @@ namespace UnityEngine.UI
         }
         void Set(float input)
         {
-            float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float v = Mathf.Clamp(input, 0, m_MaxValue);
             if (v == m_Value)
                 return;
             m_Value = v;
